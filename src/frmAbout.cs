@@ -379,6 +379,43 @@ namespace MDIDemo2
             VB6Methods.Unload6(this);
         }
 
+        public void StartSysInfo()
+        {
+            int rc = 0;
+            int KeyRoot = HKEY_LOCAL_MACHINE;
+            string KeyName = gREGKEYSYSINFO;
+            string SubKeyRef = gREGVALSYSINFO;
+            string SysInfoPath = "";
+            // The full path of System Information, else the folder that holds it
+            if (!GetKeyValue(ref KeyRoot, ref KeyName, ref SubKeyRef, ref SysInfoPath))
+            {
+                KeyName = gREGKEYSYSINFOLOC;
+                SubKeyRef = gREGVALSYSINFOLOC;
+                if (GetKeyValue(ref KeyRoot, ref KeyName, ref SubKeyRef, ref SysInfoPath) && FileSystem.Dir(SysInfoPath + "\\MSINFO32.EXE") != "")
+                {
+                    SysInfoPath = SysInfoPath + "\\MSINFO32.EXE";
+                }
+                else
+                {
+                    SysInfoPath = "";
+                }
+            }
+
+            try
+            {
+                if (SysInfoPath != "")
+                {
+                    rc = Interaction.Shell(SysInfoPath, AppWinStyle.NormalFocus);
+                    return;
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            Interaction.MsgBox("System Information Is Unavailable At This Time", MsgBoxStyle.OkOnly);
+        }
+
         public bool GetKeyValue(ref int KeyRoot, ref string KeyName, ref string SubKeyRef, ref string KeyVal)
         {
             int hKey = 0;
