@@ -483,7 +483,7 @@ namespace MDIDemo2
                         tmpVal = VB6Methods.Len6(sBuffer);
                         while (tmpVal >= 1)
                         {
-                            KeyVal = KeyVal + Conversion.Hex(Strings.Asc(Strings.Mid(sBuffer, tmpVal, 1)));
+                            KeyVal = KeyVal + Strings.Right("0" + Conversion.Hex(Strings.Asc(Strings.Mid(sBuffer, tmpVal, 1))), 2);
                             tmpVal = tmpVal - 1;
                         }
 

@@ -43,5 +43,43 @@ namespace MDIDemo2
             form.cmdOK.PerformClick();
             Assert.True(form.IsDisposed);
         }
+
+        [Theory]
+        [InlineData("SOFTWARE\\Microsoft\\Shared Tools\\MSINFO", "PATH", true)]
+        [InlineData("SOFTWARE\\Microsoft\\Shared Tools Location", "MSINFO", false)]
+        public void SystemInfoStartsTheProgramThatTheRegistryNames(string key, string name, bool fullPath)
+        {
+            string folder = Path.Combine(registry, "tools"), started = Path.Combine(folder, "started");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "MSINFO32.EXE"), "#!/bin/sh\ntouch " + started + "\n");
+            Process.Start("chmod", "+x " + Path.Combine(folder, "MSINFO32.EXE")).WaitForExit();
+            SetValue(key, name, fullPath ? Path.Combine(folder, "MSINFO32.EXE") : folder);
+            using (var form = new frmAbout())
+            {
+                form.Show();
+                form.cmdSysInfo.PerformClick();
+            }
+            for (int i = 0; i < 100 && !File.Exists(started); i++)
+                Thread.Sleep(100);
+            Assert.True(File.Exists(started));
+        }
+
+        [Fact]
+        public void GetKeyValueReadsStringsAndDwordsAndMissesMissingKeys()
+        {
+            int root = HKEY_LOCAL_MACHINE;
+            string key = "SOFTWARE\\Test", text = "Text", number = "Number", value = "";
+            SetValue(key, text, "a value");
+            SetValue(key, number, "dword:00000102");
+            var form = new frmAbout();
+            Assert.True(form.GetKeyValue(ref root, ref key, ref text, ref value));
+            Assert.Equal("a value", value);
+            value = "";
+            Assert.True(form.GetKeyValue(ref root, ref key, ref number, ref value));
+            Assert.Equal("258", value);
+            key = "SOFTWARE\\Missing";
+            Assert.False(form.GetKeyValue(ref root, ref key, ref text, ref value));
+            Assert.Equal("", value);
+        }
     }
 }
