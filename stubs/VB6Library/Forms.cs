@@ -79,13 +79,8 @@ namespace CodeArchitects.VB6Library
 
     public class VB6Component
     {
-        private VB6Form parentForm;
         public string Name { get; set; }
-        public VB6Form ParentForm
-        {
-            get => parentForm;
-            set { parentForm = value; if (this is VB6Line line) value.Lines.Add(line); }
-        }
+        public VB6Form ParentForm { get; set; }
     }
 
     // A lightweight control is no window: its form draws it.
@@ -105,7 +100,13 @@ namespace CodeArchitects.VB6Library
         public float Y2 { get; set; }
 
         public void BeginInit() { }
-        public void EndInit() => ParentForm?.Invalidate();
+        // Once set up, the line is drawn by its form. Controls are set up topmost first,
+        // so each line goes under those before it.
+        public void EndInit()
+        {
+            ParentForm.Lines.Insert(0, this);
+            ParentForm.Invalidate();
+        }
     }
 
     public class VB6ControlArray<T> : ReadOnlyCollection<T>
