@@ -49,11 +49,12 @@ namespace MDIDemo2
         [InlineData("SOFTWARE\\Microsoft\\Shared Tools Location", "MSINFO", false)]
         public void SystemInfoStartsTheProgramThatTheRegistryNames(string key, string name, bool fullPath)
         {
-            string folder = Path.Combine(registry, "tools"), started = Path.Combine(folder, "started");
+            string folder = Path.Combine(registry, "tools"), program = Path.Combine(folder, "MSINFO32.EXE");
+            string started = Path.Combine(folder, "started");
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "MSINFO32.EXE"), "#!/bin/sh\ntouch " + started + "\n");
-            Process.Start("chmod", "+x " + Path.Combine(folder, "MSINFO32.EXE")).WaitForExit();
-            SetValue(key, name, fullPath ? Path.Combine(folder, "MSINFO32.EXE") : folder);
+            File.WriteAllText(program, "#!/bin/sh\ntouch " + started + "\n");
+            Process.Start("chmod", "+x " + program).WaitForExit();
+            SetValue(key, name, fullPath ? program : folder);
             using (var form = new frmAbout())
             {
                 form.Show();
