@@ -61,7 +61,7 @@ int RegQueryValueExA(int hKey, const char *lpValueName, int lpReserved, int *lpT
     char path[4096], *text;
     unsigned long dword;
     long length;
-    int size;
+    int size, result = ERROR_SUCCESS;
     FILE *file;
 
     if (!open_key(hKey))
@@ -91,16 +91,13 @@ int RegQueryValueExA(int hKey, const char *lpValueName, int lpReserved, int *lpT
         if (lpType)
             *lpType = REG_SZ;
     }
-    if (lpData && *lpcbData < size) {
-        *lpcbData = size;
-        free(text);
-        return ERROR_MORE_DATA;
-    }
-    if (lpData)
+    if (lpData && *lpcbData < size)
+        result = ERROR_MORE_DATA;
+    else if (lpData)
         memcpy(lpData, text, size);
     *lpcbData = size;
     free(text);
-    return ERROR_SUCCESS;
+    return result;
 }
 
 int RegCloseKey(int hKey)

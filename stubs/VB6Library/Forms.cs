@@ -102,11 +102,7 @@ namespace CodeArchitects.VB6Library
         public void BeginInit() { }
         // Once set up, the line is drawn by its form. Controls are set up topmost first,
         // so each line goes under those before it.
-        public void EndInit()
-        {
-            ParentForm.Lines.Insert(0, this);
-            ParentForm.Invalidate();
-        }
+        public void EndInit() => ParentForm.Lines.Insert(0, this);
     }
 
     public class VB6ControlArray<T> : ReadOnlyCollection<T>
