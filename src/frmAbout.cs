@@ -171,6 +171,7 @@ namespace MDIDemo2
         private static extern int RegCloseKey(int hKey);
 
         private const int KEY_ALL_ACCESS = (131135);
+        private const int KEY_READ = (131097);
         private const int HKEY_LOCAL_MACHINE = (-2147483646);
         private const short ERROR_SUCCESS = 0;
         private const short REG_SZ = 1;
@@ -433,7 +434,7 @@ namespace MDIDemo2
                        KeyRoot,    // Root Key
                        ref KeyName,  // Name of Key Name to Open
                        0,           // Reserved. Must = 0.
-                       KEY_ALL_ACCESS, // Security Access Mask
+                       KEY_READ,    // Security Access Mask
                        ref hKey);   // Handle To The Opened Key Returned
             if (lResult != ERROR_SUCCESS)
             {

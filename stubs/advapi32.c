@@ -2,7 +2,9 @@
    RegOpenKeyExA, RegQueryValueExA and RegCloseKey, built with gcc as libadvapi32.so.
    The registry is the folder that the environment variable ADVAPI32_REGISTRY names: a subfolder
    is a key (HKEY_LOCAL_MACHINE\SOFTWARE\... as nested folders), a file is a value. A file that
-   holds "dword:" and eight hex digits is a REG_DWORD, any other a REG_SZ. */
+   holds "dword:" and eight hex digits is a REG_DWORD, any other a REG_SZ. A key whose folder has
+   no write permission is one that only an administrator may change: opening it for a right that
+   changes it is denied, as for a standard user. */
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -11,12 +13,14 @@
 #define HKEY_LOCAL_MACHINE ((int)0x80000002u)
 #define ERROR_SUCCESS 0
 #define ERROR_FILE_NOT_FOUND 2
+#define ERROR_ACCESS_DENIED 5
 #define ERROR_INVALID_HANDLE 6
 #define ERROR_NOT_ENOUGH_MEMORY 8
 #define ERROR_MORE_DATA 234
 #define REG_SZ 1
 #define REG_DWORD 4
 #define MAX_KEYS 64
+#define CHANGE_RIGHTS 0xD0026 /* KEY_SET_VALUE, KEY_CREATE_SUB_KEY, KEY_CREATE_LINK, DELETE, WRITE_DAC, WRITE_OWNER */
 
 static char *keys[MAX_KEYS]; /* the folder of each open key; its handle is its index + 1 */
 
@@ -46,6 +50,8 @@ int RegOpenKeyExA(int hKey, const char *lpSubKey, int ulOptions, int samDesired,
             *c = '/';
     if (stat(path, &st) != 0 || !S_ISDIR(st.st_mode))
         return ERROR_FILE_NOT_FOUND;
+    if ((samDesired & CHANGE_RIGHTS) && !(st.st_mode & 0222))
+        return ERROR_ACCESS_DENIED;
     for (i = 0; i < MAX_KEYS && keys[i]; i++)
         ;
     if (i == MAX_KEYS)

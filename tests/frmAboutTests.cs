@@ -72,6 +72,8 @@ namespace MDIDemo2
             string key = "SOFTWARE\\Test", text = "Text", number = "Number", value = "";
             SetValue(key, text, "a value");
             SetValue(key, number, "dword:00000102");
+            // A key that only an administrator may change, read as a standard user
+            Process.Start("chmod", "a-w " + Path.Combine(registry, "HKEY_LOCAL_MACHINE", "SOFTWARE", "Test")).WaitForExit();
             var form = new frmAbout();
             Assert.True(form.GetKeyValue(ref root, ref key, ref text, ref value));
             Assert.Equal("a value", value);
