@@ -16,12 +16,13 @@ namespace MDIDemo2
             Environment.SetEnvironmentVariable("ADVAPI32_REGISTRY", registry);
         }
 
-        // Writes a value of the registry stand-in: a folder a key, a file a value.
-        private void SetValue(string key, string name, string value)
+        // Writes a value of the registry stand-in: a folder a key, a file a value. Returns the key's folder.
+        private string SetValue(string key, string name, string value)
         {
             string folder = Path.Combine(registry, "HKEY_LOCAL_MACHINE", key.Replace('\\', '/'));
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, name), value);
+            return folder;
         }
 
         [Fact]
@@ -71,9 +72,9 @@ namespace MDIDemo2
             int root = HKEY_LOCAL_MACHINE;
             string key = "SOFTWARE\\Test", text = "Text", number = "Number", value = "";
             SetValue(key, text, "a value");
-            SetValue(key, number, "dword:00000102");
+            string folder = SetValue(key, number, "dword:00000102");
             // A key that only an administrator may change, read as a standard user
-            Process.Start("chmod", "a-w " + Path.Combine(registry, "HKEY_LOCAL_MACHINE", "SOFTWARE", "Test")).WaitForExit();
+            Process.Start("chmod", "a-w " + folder).WaitForExit();
             var form = new frmAbout();
             Assert.True(form.GetKeyValue(ref root, ref key, ref text, ref value));
             Assert.Equal("a value", value);
