@@ -46,11 +46,9 @@ namespace MDIDemo2
             [MethodImpl(MethodImplOptions.Synchronized), DebuggerNonUserCode]
             set
             {
-                var didRemove = _cmdOK != null;
-                if (didRemove) _cmdOK.Click -= cmdOK_Click;
+                if (_cmdOK != null) _cmdOK.Click -= cmdOK_Click;
                 _cmdOK = value;
-                var didAdd = _cmdOK != null;
-                if (didAdd) _cmdOK.Click += cmdOK_Click;
+                if (_cmdOK != null) _cmdOK.Click += cmdOK_Click;
             }
         }
         [AccessedThroughProperty("cmdSysInfo")]
@@ -65,11 +63,9 @@ namespace MDIDemo2
             [MethodImpl(MethodImplOptions.Synchronized), DebuggerNonUserCode]
             set
             {
-                var didRemove = _cmdSysInfo != null;
-                if (didRemove) _cmdSysInfo.Click -= cmdSysInfo_Click;
+                if (_cmdSysInfo != null) _cmdSysInfo.Click -= cmdSysInfo_Click;
                 _cmdSysInfo = value;
-                var didAdd = _cmdSysInfo != null;
-                if (didAdd) _cmdSysInfo.Click += cmdSysInfo_Click;
+                if (_cmdSysInfo != null) _cmdSysInfo.Click += cmdSysInfo_Click;
             }
         }
         [AccessedThroughProperty("lblDescription")]
