@@ -295,10 +295,10 @@ namespace MDIDemo2
             // 
             // Line1_001
             // 
-            ((CodeArchitects.VB6Library.VB6Component)(this.Line1_001)).Name = "Line1_001";
-            ((CodeArchitects.VB6Library.VB6Component)(this.Line1_001)).ParentForm = this;
-            ((CodeArchitects.VB6Library.VB6LightweightControl)(this.Line1_001)).BorderColor = VBMigrationStudio_SupportMethods.FromOleColor6(8421504);
-            ((CodeArchitects.VB6Library.VB6LightweightControl)(this.Line1_001)).BorderStyle = CodeArchitects.VB6Library.VBRUN.BorderStyleConstants.vbBSInsideSolid;
+            this.Line1_001.Name = "Line1_001";
+            this.Line1_001.ParentForm = this;
+            this.Line1_001.BorderColor = VBMigrationStudio_SupportMethods.FromOleColor6(8421504);
+            this.Line1_001.BorderStyle = CodeArchitects.VB6Library.VBRUN.BorderStyleConstants.vbBSInsideSolid;
             this.Line1_001.X1 = 225f;
             this.Line1_001.X2 = 5450f;
             this.Line1_001.Y1 = 2430f;
@@ -306,10 +306,10 @@ namespace MDIDemo2
             // 
             // Line1_000
             // 
-            ((CodeArchitects.VB6Library.VB6Component)(this.Line1_000)).Name = "Line1_000";
-            ((CodeArchitects.VB6Library.VB6Component)(this.Line1_000)).ParentForm = this;
-            ((CodeArchitects.VB6Library.VB6LightweightControl)(this.Line1_000)).BorderColor = VBMigrationStudio_SupportMethods.FromOleColor6(16777215);
-            ((CodeArchitects.VB6Library.VB6LightweightControl)(this.Line1_000)).BorderWidth = ((short)(2));
+            this.Line1_000.Name = "Line1_000";
+            this.Line1_000.ParentForm = this;
+            this.Line1_000.BorderColor = VBMigrationStudio_SupportMethods.FromOleColor6(16777215);
+            this.Line1_000.BorderWidth = 2;
             this.Line1_000.X1 = 240f;
             this.Line1_000.X2 = 5450f;
             this.Line1_000.Y1 = 2445f;
