@@ -378,7 +378,6 @@ namespace MDIDemo2
 
         public void StartSysInfo()
         {
-            int rc = 0;
             int KeyRoot = HKEY_LOCAL_MACHINE;
             string KeyName = gREGKEYSYSINFO;
             string SubKeyRef = gREGVALSYSINFO;
@@ -402,7 +401,7 @@ namespace MDIDemo2
             {
                 if (SysInfoPath != "")
                 {
-                    rc = Interaction.Shell(SysInfoPath, AppWinStyle.NormalFocus);
+                    Interaction.Shell(SysInfoPath, AppWinStyle.NormalFocus);
                     return;
                 }
             }
@@ -416,8 +415,6 @@ namespace MDIDemo2
         public bool GetKeyValue(ref int KeyRoot, ref string KeyName, ref string SubKeyRef, ref string KeyVal)
         {
             int hKey = 0;
-            int rc = 0;
-            int hDepth = 0;
             int lResult = 0;
             int lDataBufSize = 0;
             int lValueType = 0;
@@ -436,7 +433,7 @@ namespace MDIDemo2
             {
                 KeyVal = "";
                 result = false;
-                rc = RegCloseKey(hKey);
+                RegCloseKey(hKey);
                 return result;
             }
 
@@ -455,7 +452,7 @@ namespace MDIDemo2
             {
                 KeyVal = "";
                 result = false;
-                rc = RegCloseKey(hKey);
+                RegCloseKey(hKey);
                 return result;
             }
 
@@ -490,7 +487,7 @@ namespace MDIDemo2
             }
 
             result = true;
-            rc = RegCloseKey(hKey);
+            RegCloseKey(hKey);
             return result;
         }
     }
