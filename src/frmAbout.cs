@@ -419,9 +419,8 @@ namespace MDIDemo2
             int lDataBufSize = 0;
             int lValueType = 0;
             string sBuffer = "";
-            var result = default(bool);
+            bool result = false;
             int tmpVal;
-            result = false;
             // Open the specified key
             lResult = RegOpenKeyEx(
                        KeyRoot,    // Root Key
