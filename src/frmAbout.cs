@@ -166,9 +166,9 @@ namespace MDIDemo2
         [DllImport("advapi32", EntryPoint = "RegCloseKey", CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]
         private static extern int RegCloseKey(int hKey);
 
-        private const int KEY_ALL_ACCESS = (131135);
-        private const int KEY_READ = (131097);
-        private const int HKEY_LOCAL_MACHINE = (-2147483646);
+        private const int KEY_ALL_ACCESS = 131135;
+        private const int KEY_READ = 131097;
+        private const int HKEY_LOCAL_MACHINE = -2147483646;
         private const short ERROR_SUCCESS = 0;
         private const short REG_SZ = 1;
         private const short REG_DWORD = 4;
