@@ -361,7 +361,7 @@ namespace MDIDemo2
 
         private void Form_Load()
         {
-            lblVersion.Caption = "Version " + Conversions.ToString(VB6Methods.App6.Major) + "." + Conversions.ToString(VB6Methods.App6.Minor) + "." + Conversions.ToString(VB6Methods.App6.Revision);
+            lblVersion.Caption = "Version " + VB6Methods.App6.Major + "." + VB6Methods.App6.Minor + "." + VB6Methods.App6.Revision;
             lblTitle.Caption = VB6Methods.App6.Title;
         }
 
